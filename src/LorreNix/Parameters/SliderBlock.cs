@@ -158,7 +158,7 @@ namespace LorreNix.Parameters
 
             // Trackers are synced so Update doesn't raise a second event for the same value.
             last_paramValue = sliderParameter.Value;
-            last_sliderValue = Slider_AttachedSlider.value;
+            last_sliderValue = sliderParameter.Value;
             blockEventEmission = false;
             OnValueChanged.Invoke(sliderParameter.Value);
             
