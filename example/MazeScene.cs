@@ -33,7 +33,7 @@ public class MazeScene
         return component;
     }
 
-    static TranslatedTermList Terms(string english, string french) => new TranslatedTermList
+    public static TranslatedTermList Terms(string english, string french) => new TranslatedTermList
     {
         translatedTerms =
         {

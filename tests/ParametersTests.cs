@@ -23,15 +23,6 @@ public class ParametersTests
         return manager;
     }
 
-    static TranslatedTermList Term(string english, string french) => new TranslatedTermList
-    {
-        translatedTerms =
-        {
-            new TranslatedTerm { language = "English", translation = english },
-            new TranslatedTerm { language = "French", translation = french }
-        }
-    };
-
     // Steps of 0.5 from 0 to 100, at 3.
     static SliderBlock SliderBlockOnParameter(List<float> events, out Slider slider, out Text text)
     {
@@ -161,7 +152,7 @@ public class ParametersTests
         {
             parameterID = "Hand",
             parameterType = Parameter.ParameterType.DROPDOWN,
-            valueDropdown = new DropdownParameter { dropdownElements = { Term("Left", "Gauche"), Term("Right", "Droite") } }
+            valueDropdown = new DropdownParameter { dropdownElements = { MazeScene.Terms("Left", "Gauche"), MazeScene.Terms("Right", "Droite") } }
         });
         LocalizationManager.CurrentLanguage = "French";
         List<int> events = new List<int>();
@@ -194,7 +185,7 @@ public class ParametersTests
         Assert.Equal((1f, 9f, 4f, true, 0.5f), (slider.MinValue, slider.MaxValue, slider.Value, slider.DiscreteSteps, slider.Coefficient));
 
         DropdownParameter dropdown = DropdownParameter.FromSerialiezedObject(
-            DropdownParameter.ToSerialiezedObject(new DropdownParameter { value = 1, dropdownElements = { Term("Left", "Gauche"), Term("Right", "Droite") } }));
+            DropdownParameter.ToSerialiezedObject(new DropdownParameter { value = 1, dropdownElements = { MazeScene.Terms("Left", "Gauche"), MazeScene.Terms("Right", "Droite") } }));
         Assert.Equal(1, dropdown.value);
         Assert.Equal(new[] { "Gauche", "Droite" }, dropdown.GetDropdownOptions("French"));
 
@@ -205,8 +196,8 @@ public class ParametersTests
     [Fact]
     public void MissingTranslationsAndSuffixesGiveEmptyLabels()
     {
-        Assert.Equal(new[] { "Left", "" }, new DropdownParameter { dropdownElements = { Term("Left", "Gauche"), new TranslatedTermList() } }.GetDropdownOptions("English"));
-        Assert.Equal("", Term("Left", "Gauche").GetTranslation("German"));
+        Assert.Equal(new[] { "Left", "" }, new DropdownParameter { dropdownElements = { MazeScene.Terms("Left", "Gauche"), new TranslatedTermList() } }.GetDropdownOptions("English"));
+        Assert.Equal("", MazeScene.Terms("Left", "Gauche").GetTranslation("German"));
         Assert.Equal(" ", Parameter.GetSuffixe(Parameter.Suffixe.NONE));
         Assert.Equal("%", Parameter.GetSuffixe(Parameter.Suffixe.PERCENTAGE));
         Assert.Equal("UA", new Parameter { parameterSuffixe = Parameter.Suffixe.UNITE_ARBITRAIRE }.GetSuffixe());
