@@ -121,7 +121,7 @@ public class ParametersTests
         Assert.Equal(4, ParametersManager.GetParameter_Slider("Tilt").Value);
         Assert.Equal("4 %", text.text);
         Engine.Step(Frame);
-        Assert.Equal(new[] { 3f, 4f, 4f }, events);
+        Assert.Equal(new[] { 3f, 4f }, events);
 
         block.SetPercentage(0.25f);
         block.SetMaxPercentageValue(0.5f);
@@ -152,7 +152,7 @@ public class ParametersTests
         {
             parameterID = "Hand",
             parameterType = Parameter.ParameterType.DROPDOWN,
-            valueDropdown = new DropdownParameter { dropdownElements = { MazeScene.Terms("Left", "Gauche"), MazeScene.Terms("Right", "Droite") } }
+            valueDropdown = new DropdownParameter { value = 1, dropdownElements = { MazeScene.Terms("Left", "Gauche"), MazeScene.Terms("Right", "Droite") } }
         });
         LocalizationManager.CurrentLanguage = "French";
         List<int> events = new List<int>();
@@ -166,15 +166,16 @@ public class ParametersTests
         Engine.Step(Frame);
         LocalizationManager.CurrentLanguage = "English";
         Assert.Equal(new[] { "Gauche", "Droite" }, dropdown.options.Select(option => option.text));
+        Assert.Equal((1, 1), (dropdown.value, ParametersManager.GetParameter_Dropdown("Hand").value));
 
-        dropdown.value = 1;
+        dropdown.value = 0;
         Engine.Step(Frame);
-        Assert.Equal(1, ParametersManager.GetParameter_Dropdown("Hand").value);
+        Assert.Equal(0, ParametersManager.GetParameter_Dropdown("Hand").value);
 
-        ParametersManager.GetParameter_Dropdown("Hand").value = 0;
+        ParametersManager.GetParameter_Dropdown("Hand").value = 1;
         Engine.Step(Frame);
-        Assert.Equal(0, dropdown.value);
-        Assert.Equal(new[] { 0, 1, 0 }, events);
+        Assert.Equal(1, dropdown.value);
+        Assert.Equal(new[] { 1, 0, 1 }, events);
     }
 
     [Fact]

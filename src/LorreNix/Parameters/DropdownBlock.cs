@@ -23,8 +23,8 @@ namespace LorreNix.Parameters
         public Dropdown Dropdown_AttachedDropdown;
 
         /// <summary>
-        /// -1 means "not synced yet"; the first Update copies the dropdown into the parameter and
-        /// fires the event.
+        /// -1 means "not synced yet"; the first Update copies the dropdown into the parameter, or
+        /// the manager's parameter into the dropdown, and fires the event.
         /// </summary>
         private int last_dropdownValue = -1;
         private int last_paramValue = -1;
@@ -41,6 +41,8 @@ namespace LorreNix.Parameters
                 // Option labels come from the current I2 language; they are not rebuilt if the
                 // language changes later.
                 Dropdown_AttachedDropdown.AddOptions(dropdownParameter.GetDropdownOptions(I2.Loc.LocalizationManager.CurrentLanguage).ToList());
+                // The stored selection wins over the dropdown's default on the first Update.
+                last_dropdownValue = Dropdown_AttachedDropdown.value;
             }
 
         }

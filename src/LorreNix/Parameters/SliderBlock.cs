@@ -55,7 +55,7 @@ namespace LorreNix.Parameters
             Slider_AttachedSlider.value = sliderParameter.DiscreteSteps ? value / sliderParameter.Coefficient : value;
              
             last_paramValue = sliderParameter.Value;
-            last_sliderValue = Slider_AttachedSlider.value;
+            last_sliderValue = sliderParameter.Value;
             Text_AttachedText.text = GetText();
 
         }
@@ -96,9 +96,9 @@ namespace LorreNix.Parameters
 
             if (sliderParameter.Value != newValue)
             {
-                // Keeping last_sliderValue as the old value lets Update detect the change, so
-                // OnValueChanged fires here and again next frame.
-                last_sliderValue = sliderParameter.Value;
+                // last_sliderValue follows the new value, so Update doesn't announce it a second
+                // time.
+                last_sliderValue = newValue;
                 sliderParameter.Value = newValue;
                 if (!blockEventEmission)
                 {
